@@ -35,59 +35,59 @@ namespace SyvaRia
                 if (paraDict.ContainsKey("MainCui"))
                 {
                     string mainCui = paraDict["MainCui"];
-                    CustWrap custWrap1 = new CustWrap(mainCui);
+                    CustWrap mainWrap = new CustWrap(mainCui);
 
                     if (paraDict.ContainsKey("AddPartialCui"))
                     {
-                        string secondCui = paraDict["AddPartialCui"];
+                        string partialCui = paraDict["AddPartialCui"];
                         // A missing partial file is skipped without logging, and the main file is
                         // not saved.
-                        if (File.Exists(secondCui))
+                        if (File.Exists(partialCui))
                         {
-                            CustWrap custWrap2 = new CustWrap(secondCui);
+                            CustWrap partialWrap = new CustWrap(partialCui);
                             // Detach first so that running this again replaces an earlier copy
                             // instead of attaching it twice.
-                            custWrap1.RemovePartialMenu(custWrap2);
-                            custWrap1.AddPartialMenu(custWrap2);
-                            custWrap1.Save();
+                            mainWrap.RemovePartialMenu(partialWrap);
+                            mainWrap.AddPartialMenu(partialWrap);
+                            mainWrap.Save();
                         }
                     }
                     // Both keys may be given, and the add runs first, so naming the same file in
                     // both leaves it detached.
                     if (paraDict.ContainsKey("RemovePartialCui"))
                     {
-                        string secondCui = paraDict["RemovePartialCui"];
-                        if (File.Exists(secondCui))
+                        string partialCui = paraDict["RemovePartialCui"];
+                        if (File.Exists(partialCui))
                         {
-                            CustWrap custWrap2 = new CustWrap(secondCui);
-                            custWrap1.RemovePartialMenu(custWrap2);
-                            custWrap1.Save();
+                            CustWrap partialWrap = new CustWrap(partialCui);
+                            mainWrap.RemovePartialMenu(partialWrap);
+                            mainWrap.Save();
                         }
                     }
                 }
             }
             catch (Exception ex)
             {
-                FileInfo ass = new FileInfo(Assembly.GetExecutingAssembly().Location);
+                FileInfo appFile = new FileInfo(Assembly.GetExecutingAssembly().Location);
                 // For C:\tools\SyvaRia.exe the log is C:\tools\SyvaRia.log.
-                string fileName = ass.FullName.Replace(ass.Extension, ".log");
+                string logFile = appFile.FullName.Replace(appFile.Extension, ".log");
                 // Opened in append mode, so earlier error entries are kept.
-                StreamWriter sr = new StreamWriter(fileName, true);
-                if (sr != null)
+                StreamWriter logger = new StreamWriter(logFile, true);
+                if (logger != null)
                 {
-                    sr.Write("[BEGIN ERROR]\r\n");
-                    sr.Write(ex.Source + "\r\n");
-                    sr.Write(ex.Message + "\r\n");
-                    sr.Write(ex.StackTrace + "\r\n");
+                    logger.Write("[BEGIN ERROR]\r\n");
+                    logger.Write(ex.Source + "\r\n");
+                    logger.Write(ex.Message + "\r\n");
+                    logger.Write(ex.StackTrace + "\r\n");
                     if (ex.InnerException != null)
                     {
-                        sr.Write("Inner exception:\r\n");
-                        sr.Write(ex.InnerException.Source + "\r\n");
-                        sr.Write(ex.InnerException.Message + "\r\n");
-                        sr.Write(ex.InnerException.StackTrace + "\r\n");
+                        logger.Write("Inner exception:\r\n");
+                        logger.Write(ex.InnerException.Source + "\r\n");
+                        logger.Write(ex.InnerException.Message + "\r\n");
+                        logger.Write(ex.InnerException.StackTrace + "\r\n");
                     }
-                    sr.Write("[END ERROR]\r\n");
-                    sr.Close();
+                    logger.Write("[END ERROR]\r\n");
+                    logger.Close();
                 }
             }
         }
